@@ -91,6 +91,7 @@ static class TheGame
     {
         Guide.SimulateTrialMode = true;
         g.one = null;
+        g.two = null;
         g.focused = g.start;
         g.start.setLevelSelect(false);
         g.start.setGameStart(false);
@@ -98,6 +99,38 @@ static class TheGame
         while (g.start.getLevel() > 1)
             g.start.decrementLevel();
         g.Frame();
+    }
+
+    /// <summary>
+    /// Reads the back buffer after everything else has drawn, before it is shown.
+    /// </summary>
+    class Grabber : DrawableGameComponent
+    {
+        public Color[] pixels = new Color[1280 * 720];
+
+        public Grabber(Game game) : base(game) { }
+
+        public override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice.GetBackBufferData(pixels);
+        }
+    }
+
+    /// <summary>
+    /// Runs one frame and returns the pixels it drew.
+    /// </summary>
+    public static Color[] Shot(this Game1 g, params Keys[] keys)
+    {
+        Grabber grabber = new Grabber(g);
+        g.Components.Add(grabber);
+        g.Frame(keys);
+        g.Components.Remove(grabber);
+        return grabber.pixels;
+    }
+
+    public static Color At(this Color[] pixels, int x, int y)
+    {
+        return pixels[y * 1280 + x];
     }
 
     /// <summary>
