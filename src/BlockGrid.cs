@@ -449,7 +449,7 @@ namespace XNABlocker
                         // loops.
                         for (int i = 13; i >= row; i--)
                             {
-                            if (blockArray[col, i + 1].getTexture() != alpha)
+                            if (blockArray[col, i + 1].getTexture() == alpha)
                                 {
                                 // A bomb keeps its running timer as it moves down, and the cell it
                                 // left stops counting, so the fall does not restart or duplicate
@@ -630,7 +630,6 @@ namespace XNABlocker
             {
             int matches = 0;
             Texture2D[] tempArray1 = new Texture2D[10];
-            int counter = 0;
             Block[] tempArrayOne = new Block[20];
             for (int col = 0; col < 10; col++)
                 {
