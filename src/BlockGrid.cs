@@ -454,9 +454,9 @@ namespace XNABlocker
                                 // A bomb keeps its running timer as it moves down, and the cell it
                                 // left stops counting, so the fall does not restart or duplicate
                                 // the countdown.
-                                if (blockArray[col, i + 1].getTexture() == explode)//Important to have the block counting to explode still be counting even if the block under it is falling
+                                if (blockArray[col, i].getTexture() == explode)//Important to have the block counting to explode still be counting even if the block under it is falling
                                     {
-                                    int temporary = blockArray[col, i + 1].ttd;
+                                    int temporary = blockArray[col, i].ttd;
                                     blockArray[col, i + 1].ttd = temporary;
                                     blockArray[col, i + 1].countDown = true;
                                     blockArray[col, i].ttd = 0;

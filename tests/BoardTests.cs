@@ -132,6 +132,27 @@ public class BoardTests
     }
 
     [Fact]
+    public void ABombThatFallsPartwayThroughItsCountdownGoesOffWhenItsFirstCountdownEnds()
+    {
+        TheGame.Run(g =>
+        {
+            BlockGrid grid = landed(g);
+            grid.powerUpClass.cheat();
+            Texture2D bomb = grid.powerUpClass.getLeft(), super = grid.powerUpClass.getUp(), red = colour(g);
+            put(grid, 4, 14, red); put(grid, 4, 13, bomb); put(grid, 0, 14, red);
+            for (int i = 0; i < 200; i++)
+                grid.update(0);
+            put(grid, 0, 13, super);
+            for (int i = 0; i < 40 && grid.blockArray[4, 14].getTexture() != bomb; i++)
+                grid.update(0);
+            Assert.Same(bomb, grid.blockArray[4, 14].getTexture());
+            for (int i = 0; i < 200; i++)
+                grid.update(0);
+            onlyThese(grid);
+        });
+    }
+
+    [Fact]
     public void AColourClearingBlockClearsEveryBlockOfTheColourUnderIt()
     {
         TheGame.Run(g =>
