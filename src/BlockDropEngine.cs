@@ -330,9 +330,8 @@ namespace XNABlocker
             {
                 blocksJustFell = false;
 
-                // Column 0 and rows 0 and 14 are skipped by these loop bounds and the position
-                // check.
-                for (int i = 9; i > 0; i--)
+                // Rows 0 and 14 are skipped by these loop bounds and the position check.
+                for (int i = 9; i >= 0; i--)
                 {
                     for (int j = 14; j > 0; j--)
                     {
@@ -343,7 +342,8 @@ namespace XNABlocker
                                 blockArray[i, j + 1].inUse = true;
                                 blockArray[i, j].inUse = false;
                                 System.Console.WriteLine("in here 1111111111111111111111111111111111111111111111");
-                                blockArray[i, j].position = blockArray[i, j + 1].position;
+                                blockArray[i, j + 1].setTexture(blockArray[i, j].getTexture());
+                                blockArray[i, j].setTexture(alpha);
                                 hasFallen = true;
                                 blocksJustFell = true;
 

@@ -92,6 +92,13 @@ public class BoardTests
             put(grid, 1, 14, c); put(grid, 1, 13, d); put(grid, 2, 14, red);
             settle(grid);
             onlyThese(grid, (0, 14, a), (0, 13, b), (1, 14, c), (1, 13, d), (2, 14, red));
+            // The drop engine's own sweep moves settled blocks, the leftmost column's too, into the
+            // gaps under them, each with its colour and in its own place.
+            grid.blockArray[0, 14].setTexture(grid.blockArray[0, 0].getTexture());
+            grid.blockArray[0, 14].inUse = false;
+            put(grid, 1, 11, c);
+            Assert.False(grid.blockDropEngine.dropBlocks());
+            onlyThese(grid, (0, 14, b), (1, 14, c), (1, 13, d), (1, 12, c), (2, 14, red));
         });
     }
 
