@@ -81,6 +81,7 @@ namespace XNABlocker
         Controller controller1;
         int level;
         KeyboardState oldKeys = new KeyboardState();
+        GamePadState oldPadState = new GamePadState();
         bool multiPlayer;
         bool playerOne;
         List<Song> songlist = new List<Song>(4);
@@ -307,7 +308,7 @@ namespace XNABlocker
                 }
 
                 // spawn new row
-                if (state.DPad.Up == ButtonState.Pressed || (oldKeys.IsKeyDown(Keys.D5) == false && keyboard.IsKeyDown(Keys.D5) == true))
+                if ((state.DPad.Up == ButtonState.Pressed && oldPadState.DPad.Up == ButtonState.Released) || (oldKeys.IsKeyDown(Keys.D5) == false && keyboard.IsKeyDown(Keys.D5) == true))
                 {
                     // Combo state is refreshed before each spawn so the new row is matched against
                     // the current grid.
@@ -315,12 +316,12 @@ namespace XNABlocker
                     blockGrid.spawnUp();
                 }
 
-                if (state.DPad.Right == ButtonState.Pressed || (oldKeys.IsKeyDown(Keys.D6) == false && keyboard.IsKeyDown(Keys.D6) == true))
+                if ((state.DPad.Right == ButtonState.Pressed && oldPadState.DPad.Right == ButtonState.Released) || (oldKeys.IsKeyDown(Keys.D6) == false && keyboard.IsKeyDown(Keys.D6) == true))
                 {
                     blockGrid.updateBlocksForCombo();
                     blockGrid.spawnRight();
                 }
-                if (state.DPad.Left == ButtonState.Pressed || (oldKeys.IsKeyDown(Keys.D7) == false && keyboard.IsKeyDown(Keys.D7) == true))
+                if ((state.DPad.Left == ButtonState.Pressed && oldPadState.DPad.Left == ButtonState.Released) || (oldKeys.IsKeyDown(Keys.D7) == false && keyboard.IsKeyDown(Keys.D7) == true))
                 {
                     blockGrid.updateBlocksForCombo();
                     blockGrid.spawnLeft();
@@ -357,6 +358,7 @@ namespace XNABlocker
             // This must run after all edge checks, or every key would register as newly pressed on
             // every frame.
             oldKeys = keyboard;
+            oldPadState = state;
             base.Update(gameTime);
         }
 

@@ -174,6 +174,25 @@ public class BoardTests
         });
     }
 
+    [Fact]
+    public void HoldingTheDPadPutsAPowerUpBlockInTheNextColumnOncePerPress()
+    {
+        TheGame.Run(g =>
+        {
+            BlockGrid grid = landed(g);
+            Texture2D alpha = grid.blockArray[0, 0].getTexture();
+            grid.powerUpClass.cheat();
+            TheGame.PadButton(11, true);
+            g.Frame();
+            Assert.Same(alpha, grid.powerUpClass.getUp());
+            grid.powerUpClass.cheat();
+            g.Frame();
+            TheGame.PadButton(11, false);
+            g.Frame();
+            Assert.NotSame(alpha, grid.powerUpClass.getUp());
+        });
+    }
+
     [Theory]
     [InlineData(2, Keys.D7)]
     [InlineData(3, Keys.D6)]

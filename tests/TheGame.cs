@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -81,6 +82,29 @@ static class TheGame
             g.Frame(k);
             g.Frame();
         }
+    }
+
+    [DllImport("libSDL2-2.0.so.0")] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+    [DllImport("libSDL2-2.0.so.0")] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+    [DllImport("libSDL2-2.0.so.0")] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+    [DllImport("libSDL2-2.0.so.0")] static extern void SDL_JoystickUpdate();
+    static IntPtr pad;
+
+    /// <summary>
+    /// Holds down or lets go one button, in SDL's game-controller order (11 is the D-pad's up), of
+    /// a virtual pad that MonoGame takes as player one's.
+    /// </summary>
+    public static void PadButton(int button, bool down)
+    {
+        if (pad == IntPtr.Zero)
+        {
+            // Type 1 is a game controller; its 15 buttons map one to one.
+            int device = SDL_JoystickAttachVirtual(1, 6, 15, 0);
+            pad = SDL_JoystickOpen(device);
+            typeof(GamePad).GetMethod("AddDevice", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { device });
+        }
+        SDL_JoystickSetVirtualButton(pad, button, (byte)(down ? 1 : 0));
+        SDL_JoystickUpdate();
     }
 
     /// <summary>
