@@ -112,9 +112,9 @@ namespace XNABlocker
                 {
                     upPos.X = 680;
                     upPos.Y = Ypos + 390;
-                    rightPos.X = 650;
+                    rightPos.X = 710;
                     rightPos.Y = Ypos + 420;
-                    leftPos.X = 710;
+                    leftPos.X = 650;
                     leftPos.Y = Ypos + 420;
                 }
 

@@ -45,6 +45,11 @@ public class MenuTests
             Color[] shot = g.Shot();
             Assert.Equal(new Color(40, 80, 220), shot.At(650, 333));
             Assert.Equal(new Color(128, 128, 128), shot.At(650 + 84, 333));
+            // Player two's left slot (the bomb's icon) is drawn left of its right slot (the heavy block's).
+            g.two.blockGrid.powerUpClass.cheat();
+            shot = g.Shot();
+            Assert.Equal(new Color(240, 140, 30), shot.At(655, 455));
+            Assert.Equal(new Color(120, 80, 40), shot.At(715, 455));
             g.twoPlayer.resetClick();
         });
     }
