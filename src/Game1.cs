@@ -138,6 +138,12 @@ namespace XNABlocker
                 }
                 if (menu.getGoToMenu() == true)
                 {
+                    // Disposing an engine unloads its content and releases its sprite batch.
+                    one.Dispose();
+                    if (two != null)
+                    {
+                        two.Dispose();
+                    }
                     one = null;
                     two = null;
                     menu.setGoToMenu(false);

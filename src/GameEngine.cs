@@ -210,6 +210,7 @@ namespace XNABlocker
 
         protected override void UnloadContent()
         {
+            spriteBatch.Dispose();
             base.UnloadContent();
         }
 

@@ -50,9 +50,9 @@ namespace XNABlocker
         public void Update()            // this updates the Particle
         {
             TTL--;
-            // Size shrinks by 0.01 every update and has no lower limit, so it can go below zero if
-            // the particle lives longer than 100 times its size.
-            Size -= .01f; 
+            // Size shrinks by 0.01 every update and stops at zero, so a particle that lives longer
+            // than 100 times its size stays hidden instead of being drawn mirrored.
+            Size = Math.Max(0f, Size - .01f); 
             Position += Velocity;       // adds the velocity to the current position
             Angle += AngularVelocity;   // ads the angular velocity to the current angle
         }
