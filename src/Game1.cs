@@ -198,7 +198,7 @@ namespace XNABlocker
             // While the credits are shown, the next press only clears them.
             if (enter == true && credits.getCreditsScreen() == true)
             {
-                credits.setControlScreen(false);
+                credits.setCreditsScreen(false);
             }
             else if (enter == true)
             {

@@ -28,7 +28,7 @@ namespace XNABlocker.Buttons
         {
             this.color = Color.DarkKhaki;
             Console.Write("clicked the sodomy");
-            // The flag stays set until the caller clears it with setControlScreen.
+            // The flag stays set until the caller clears it with setCreditsScreen.
             this.creditsScreen = true;
             base.clicked();
         }
@@ -51,10 +51,7 @@ namespace XNABlocker.Buttons
         public bool getCreditsScreen() 
         { return this.creditsScreen; }
 
-        /// <summary>
-        /// This clears or sets the same flag that getCreditsScreen reports.
-        /// </summary>
-        public void setControlScreen(bool b)
+        public void setCreditsScreen(bool b)
         {
             this.creditsScreen = b;
         }
