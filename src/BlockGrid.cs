@@ -59,12 +59,12 @@ namespace XNABlocker
         private int p2YCoord;
         private SoundEffect chain1Effect, doubleChain, tripleChain, quadChain, hahEffect, explosionEffect;
         private float pitch;
-        private bool an;
+        private bool sfxOn;
 
         public bool isSfxOn
             {
-            get { return this.an; }
-            set { this.an = value; }
+            get { return this.sfxOn; }
+            set { this.sfxOn = value; }
             }
         public BlockGrid(GameEngine g, ref Score sc, SpriteFont fon, Game gameg, bool multi, bool isPlayerOne, SpriteBatch spriteBat)
             {
@@ -527,14 +527,14 @@ namespace XNABlocker
             {
             var counterTest = 0;
             Block[] tempArrayOne = new Block[20];
-            for (int first = 0; first < 10; first++)
+            for (int col = 0; col < 10; col++)
                 {
-                for (int second = 0; second < 15; second++)
+                for (int row = 0; row < 15; row++)
                     {
-                    if (blockArray[first, second].inUse == true && !blockArray[first, second].getIsSuper())
+                    if (blockArray[col, row].inUse == true && !blockArray[col, row].getIsSuper())
                         {
                         counter = 0;
-                        checkBlocks(blockArray[first, second], blockArray[first, second]);
+                        checkBlocks(blockArray[col, row], blockArray[col, row]);
                         // Check flags are cleared after every start cell, so a block in one group
                         // is checked again from each of its group members; groups are told apart
                         // by the group number they are given.
@@ -990,14 +990,14 @@ namespace XNABlocker
 
         public void setDestroys(int groupNo)
             {
-            for (int row = 0; row < 10; row++)
+            for (int col = 0; col < 10; col++)
                 {
-                for (int col = 0; col < 15; col++)
+                for (int row = 0; row < 15; row++)
                     {
-                    if (blockArray[row, col].check == true)
+                    if (blockArray[col, row].check == true)
                         {
-                        blockArray[row, col].group = groupNo;
-                        blockArray[row, col].toBeDestroyed = true;
+                        blockArray[col, row].group = groupNo;
+                        blockArray[col, row].toBeDestroyed = true;
                         }
                     }
                 }
@@ -1005,13 +1005,13 @@ namespace XNABlocker
 
         public void resetGroups()
             {
-            for (int row = 0; row < 10; row++)
+            for (int col = 0; col < 10; col++)
                 {
-                for (int col = 0; col < 15; col++)
+                for (int row = 0; row < 15; row++)
                     {
-                    if (blockArray[row, col].group != 0)
+                    if (blockArray[col, row].group != 0)
                         {
-                        blockArray[row, col].group = 0;
+                        blockArray[col, row].group = 0;
                         }
                     }
                 }
@@ -1019,11 +1019,11 @@ namespace XNABlocker
 
         public void displayGroups()
             {
-            for (int row = 0; row < 10; row++)
+            for (int col = 0; col < 10; col++)
                 {
-                for (int col = 0; col < 15; col++)
+                for (int row = 0; row < 15; row++)
                     {
-                    if (blockArray[row, col].group != 0)
+                    if (blockArray[col, row].group != 0)
                         {
                         }
                     }
@@ -1037,11 +1037,11 @@ namespace XNABlocker
         /*This function increments the recentblockscore and block number*/
         public void setScore()
             {
-            for (int row = 0; row < 10; row++)
+            for (int col = 0; col < 10; col++)
                 {
-                for (int col = 0; col < 15; col++)
+                for (int row = 0; row < 15; row++)
                     {
-                    if (blockArray[row, col].toBeDestroyed == true)
+                    if (blockArray[col, row].toBeDestroyed == true)
                         {
                         incrementScore(1);
                         scoreClass.incrementRecentScore(1);
@@ -1112,12 +1112,12 @@ namespace XNABlocker
 
         public void resetChecks()
             {
-            for (int row = 0; row < 10; row++)
+            for (int col = 0; col < 10; col++)
                 {
-                for (int col = 0; col < 15; col++)
+                for (int row = 0; row < 15; row++)
                     {
-                    if (blockArray[row, col].check == true)
-                        blockArray[row, col].check = false;
+                    if (blockArray[col, row].check == true)
+                        blockArray[col, row].check = false;
                     }
                 }
             }
