@@ -282,27 +282,27 @@ namespace XNABlocker
         //used to set blocks array position based off of block coordinates
         public Vector2 getArrayPos(Block block)
         {
-            bool notFound = false;
+            bool found = false;
 
 
-            for (int i = 0; i < 10 && notFound == false; i++)
+            for (int i = 0; i < 10 && found == false; i++)
             {
                 if (block.coords.X == blockArray[i, 0].coords.X)
                 {
                     block.position.X = blockArray[i, 0].position.X;
-                    notFound = true;
+                    found = true;
                 }
             }
 
-            notFound = false;
+            found = false;
             // The search goes from the bottom row upward, so the first overlapping row wins. If
             // nothing matches, the block keeps its old position.
-            for (int i = 14; i > -1 && notFound == false; i--)
+            for (int i = 14; i > -1 && found == false; i--)
             {
                 if (block.coords.Y == blockArray[0, i].coords.Y)
                 {
                     block.position.Y = blockArray[0, i].position.Y;
-                    notFound = true;
+                    found = true;
                 }
 
                 if (i > 0)
@@ -310,7 +310,7 @@ namespace XNABlocker
                     if (block.coords.Y + 45 > blockArray[0, i].coords.Y && block.coords.Y <= 660)
                     {
                         block.position.Y = blockArray[0, i].position.Y;
-                        notFound = true;
+                        found = true;
                     }
                 }
             }
@@ -587,24 +587,24 @@ namespace XNABlocker
             blockLocTrans.Y = 0;
             //gets the array location
 
-            bool notFound = false;
+            bool found = false;
 
-            for (int i = 0; i < 10 && notFound == false; i++)
+            for (int i = 0; i < 10 && found == false; i++)
             {
                 if (nextLoc.X == blockArray[i, 0].coords.X)
                 {
                     blockLocTrans.X = blockArray[i, 0].position.X;
-                    notFound = true;
+                    found = true;
                 }
             }
 
-            notFound = false;
-            for (int i = 14; i > -1 && notFound == false; i--)
+            found = false;
+            for (int i = 14; i > -1 && found == false; i--)
             {
                 if (nextLoc.Y == blockArray[0, i].coords.Y)
                 {
                     blockLocTrans.Y = blockArray[0, i].position.Y;
-                    notFound = true;
+                    found = true;
                 }
 
                 if (i > 0)
@@ -612,7 +612,7 @@ namespace XNABlocker
                     if (nextLoc.Y + 45 > blockArray[0, i].coords.Y && nextLoc.Y <= 660)
                     {
                         blockLocTrans.Y = blockArray[0, i].position.Y;
-                        notFound = true;
+                        found = true;
                     }
                 }
             }
