@@ -43,7 +43,7 @@ namespace XNABlocker
             int width = Texture.Width / this.Columns;
             int height = Texture.Height / this.Rows;
             // Frame index to grid cell, e.g. frame 7 in 4 columns is row 1, column 3.
-            int row = (int)((float)currentFrame / (float)Columns);
+            int row = currentFrame / Columns;
             int column = currentFrame % Columns;
 
             Rectangle sourceRectangle = new Rectangle(width * column, height * row, width, height);

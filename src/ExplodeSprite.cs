@@ -64,7 +64,7 @@ namespace XNABlocker
             int height = Texture.Height / Rows;
             // Row is the whole-number part of frame / Columns; with 5 columns, frame 7 is row 1,
             // column 2.
-            int row = (int)((float)currentFrame / (float)Columns);
+            int row = currentFrame / Columns;
             int column = currentFrame % Columns;
             Rectangle source =
                 new Rectangle(width * column, height * row, width, height);
