@@ -579,12 +579,9 @@ namespace XNABlocker
         /// Same lookup as getArrayPos but on a plain point. A point that matches no column or row
         /// returns 0 on that axis.
         /// </summary>
-        public Vector2 getArrayPosFromCoord(Vector2 cd)
+        public Vector2 getArrayPosFromCoord(Vector2 nextLoc)
         {
-            Vector2 nextLoc = cd;
             Vector2 blockLocTrans = new Vector2(0, 0);
-            blockLocTrans.X = 0;
-            blockLocTrans.Y = 0;
             //gets the array location
 
             bool found = false;

@@ -309,7 +309,6 @@ namespace XNABlocker
                             // updated, the drop engine is rebuilt for the new column, and the
                             // group bookkeeping is cleared for the next chain.
                             scoreClass.incrementTotals();
-                            Random random2 = new Random();
                             powerUpClass.setChain(scoreClass.getMultiplyer());
                             if (multiPlayer)
                                 {
@@ -346,7 +345,7 @@ namespace XNABlocker
                             // resetGroupArray clear it for the next column.
                             playChainEffects();
                             scoreClass.resetRecents();
-                            spawn(random2);
+                            spawn(new Random());
                             resetGroupArray();
                             groupsCounter = 0;
                             groupArrayCounter = 0;
@@ -427,7 +426,7 @@ namespace XNABlocker
         /// </summary>
         public int calculateFallingDis()
             {
-            int counter = 0, top, tempcounter = 0;
+            int counter = 0;
             Texture2D temptex;
             for (int col = 0; col < 10; col++)
                 {
@@ -440,8 +439,6 @@ namespace XNABlocker
                             if (blockArray[col, i].inUse == false)
                                 {
                                 counter++;
-                                tempcounter++;
-                                top = i;
                                 }
                             }
                         // Starting from row 13 and working upward lets a block moved into row i+1
@@ -456,8 +453,7 @@ namespace XNABlocker
                                 // the countdown.
                                 if (blockArray[col, i].getTexture() == explode)//Important to have the block counting to explode still be counting even if the block under it is falling
                                     {
-                                    int temporary = blockArray[col, i].ttd;
-                                    blockArray[col, i + 1].ttd = temporary;
+                                    blockArray[col, i + 1].ttd = blockArray[col, i].ttd;
                                     blockArray[col, i + 1].countDown = true;
                                     blockArray[col, i].ttd = 0;
                                     blockArray[col, i].countDown = false;
@@ -526,7 +522,6 @@ namespace XNABlocker
         public bool checkMatchesAndCheckDestroys()
             {
             var counterTest = 0;
-            Block[] tempArrayOne = new Block[20];
             for (int col = 0; col < 10; col++)
                 {
                 for (int row = 0; row < 15; row++)
@@ -629,8 +624,6 @@ namespace XNABlocker
         public bool checkForMatches()
             {
             int matches = 0;
-            Texture2D[] tempArray1 = new Texture2D[10];
-            Block[] tempArrayOne = new Block[20];
             for (int col = 0; col < 10; col++)
                 {
                 for (int row = 0; row < 15; row++)
@@ -641,9 +634,6 @@ namespace XNABlocker
                         checkBlocks(blockArray[col, row], blockArray[col, row]);
                         if (counter >= 4)
                             {
-                            if (matches == 0)
-                                tempArray1[0] = blockArray[col, row].getTexture();
-
                             matches++;
                             resetChecks();
                             }
@@ -654,12 +644,6 @@ namespace XNABlocker
                         }
                     }
                 }
-            int matches2 = 0;
-            for (int i = 0; i < tempArray1.Length && tempArray1[i] != null; i++)
-                {
-                matches2++;
-                }
-
             if (matches != 0)
                 {
                 return true;
@@ -699,13 +683,11 @@ namespace XNABlocker
         /// </summary>
         public void setSupersToDestroy()
             {
-            int counter = 0;
             Texture2D whichBlockSuper = null;
             for (int col = 0; col < 10; col++)
                 {
                 for (int row = 0; row < 15; row++)
                     {
-                    counter++;
                     if (blockArray[col, row].getIsSuper())
                         {
                         blockArray[col, row].setIsSuper(false);
@@ -733,7 +715,6 @@ namespace XNABlocker
                 {
                 for (int row = 0; row < 15; row++)
                     {
-                    counter++;
                     if (blockArray[col, row].getTexture() == whichBlockSuper)
                         {
                         blockArray[col, row].toBeDestroyed = true;
@@ -749,12 +730,10 @@ namespace XNABlocker
         /// </summary>
         public void checkSupersStatus()
             {
-            int counter = 0;
             for (int col = 0; col < 10; col++)
                 {
                 for (int row = 0; row < 15; row++)
                     {
-                    counter++;
                     if (blockArray[col, row].getTexture() == super)
                         {
                         Console.WriteLine("FUCK");
@@ -766,19 +745,18 @@ namespace XNABlocker
 
         public bool checkForSupers()
             {
-            int counter = 0, counter2 = 0;
+            int count = 0;
             for (int col = 0; col < 10; col++)
                 {
                 for (int row = 0; row < 15; row++)
                     {
-                    counter++;
                     if (blockArray[col, row].isSuper)
                         {
-                        counter2++;
+                        count++;
                         }
                     }
                 }
-            if (counter2 > 0)
+            if (count > 0)
                 return true;
             else
                 return false;
@@ -807,7 +785,6 @@ namespace XNABlocker
                             {
                             blockArray[col, row].toBeDestroyed = true;
 
-                            Random random3 = new Random();
                             // The crush sound's pitch steps up by 0.1 on each crush and wraps back
                             // to -1 after about 0.9, so repeated crushes do not sound identical.
                             if (pitch >= 0.8)
@@ -1131,8 +1108,7 @@ namespace XNABlocker
             System.Random rand = new System.Random();
             List<Vector2> vectors = new List<Vector2>();
             animatingBlocks.Clear();
-            int l, k;
-            l = 0; k = 0;
+            int k;
             for (int i = 0; i < 10; i++)
                 {
                 for (int j = 0; j < 15; j++)
@@ -1217,7 +1193,6 @@ namespace XNABlocker
             {
             if (nextBlocks[0] != null)
                 {
-                Random upRand = new Random();
                 if (powerUpClass.getUp() != alpha)
                     nextBlocks[1].setTexture(powerUpClass.spawnUp());
                 }
@@ -1228,7 +1203,6 @@ namespace XNABlocker
             {
             if (nextBlocks[0] != null)
                 {
-                Random upRand = new Random();
                 if (powerUpClass.getRight() != alpha)
                     nextBlocks[1].setTexture(powerUpClass.spawnRight());
                 }
@@ -1238,7 +1212,6 @@ namespace XNABlocker
             {
             if (nextBlocks[0] != null)
                 {
-                Random upRand = new Random();
                 if (powerUpClass.getLeft() != alpha)
                     nextBlocks[1].setTexture(powerUpClass.spawnLeft());
                 }
@@ -1328,10 +1301,9 @@ namespace XNABlocker
             }
 
         /*Spawns a falling column of blocks I think, each column has 3 blocks.*/
-        public void spawn(Random rando)
+        public void spawn(Random r)
             {
             int counter = 0, count = 3, count2 = 320;
-            Random r = rando;
             while (counter < 3)
                 {
                 int temp = 0;

@@ -49,10 +49,8 @@ namespace XNABlocker
         /// Call once per frame; every flag is true only on the frame its threshold is first crossed
         /// and is cleared again on the next call.
         /// </summary>
-        public void update(GamePadState cur)
+        public void update(GamePadState curPadState)
         {
-            GamePadState curPadState = cur;
-
             if (oldPadState.Buttons.LeftShoulder == ButtonState.Released && curPadState.Buttons.LeftShoulder == ButtonState.Pressed)
                 leftBumpWasPressed = true;
             else

@@ -242,8 +242,7 @@ namespace XNABlocker
             score.update();
             // The fall speed comes from the score, so it rises as the level goes up.
             dropVelocity = score.getVelocity();
-            GamePadState state = new GamePadState();
-            state = GamePad.GetState(controllingPlayer);
+            GamePadState state = GamePad.GetState(controllingPlayer);
             KeyboardState keyboard = Keyboard.GetState();
             controller1.update(state);
             gamer = Gamer.SignedInGamers[controllingPlayer];

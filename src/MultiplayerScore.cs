@@ -100,8 +100,7 @@ namespace XNABlocker
                 Console.WriteLine("DistanceFromMiddle: " + distanceFromMiddle);
                 // Ceiling means any lead, however small, shows at least one block. With 315 on a
                 // 420 track the distance is 105, which gives ceil(2.5) = 3 blocks.
-                double d = Math.Ceiling(distanceFromMiddle / division);
-                numberOfBlocks = (int)d;
+                numberOfBlocks = (int)Math.Ceiling(distanceFromMiddle / division);
                 
                 
 
@@ -111,10 +110,9 @@ namespace XNABlocker
             {
                 distanceFromMiddle = positionOfSlide - (slideWidth / 2);
                 Console.WriteLine("DistanceFromMiddle: " + distanceFromMiddle);
-                double d = Math.Ceiling(distanceFromMiddle / division);
                 // The sign carries the side. The magnitude never exceeds 5 while positions stay
                 // within the track.
-                numberOfBlocks = ((int)d) * -1;
+                numberOfBlocks = (int)Math.Ceiling(distanceFromMiddle / division) * -1;
                 Console.WriteLine("numberOfBlocks = distanceFromMiddle(" + distanceFromMiddle + ") / divison("+ division + ")");
                 Console.WriteLine("NumberOfBlocks: " + numberOfBlocks);
             }
