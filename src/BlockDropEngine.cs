@@ -71,9 +71,9 @@ namespace XNABlocker
             pink = pk;
             super = sp;
             superAnim = spA;
-            block1 = new Block(blue, new Vector2(4, 0), new Vector2(xCoord + 135, 30));
-            block2 = new Block(blue, new Vector2(5, 0), new Vector2(xCoord + 180, 30));
-            block3 = new Block(blue, new Vector2(6, 0), new Vector2(xCoord + 225, 30));
+            block1 = new Block(blue, new Vector2(4, 0), new Vector2(xCoord + 135, yCoord));
+            block2 = new Block(blue, new Vector2(5, 0), new Vector2(xCoord + 180, yCoord));
+            block3 = new Block(blue, new Vector2(6, 0), new Vector2(xCoord + 225, yCoord));
             if (nextBlox[0] != null)
             {
                 block1.setTexture(nextBlox[0].blockTexture);

@@ -161,7 +161,7 @@ namespace XNABlocker
                 if (playerOne)
                     {
                     powerUpClass = new PowerUpClass(65, 30, spriteBatch, madIcon, stonerIcon, alpha, explodeIcon, super, heavy, explode);
-                    int x = 65, y = 30;//This grid coordinate has a part in the movement of the blocks. 
+                    int x = p1XCoord, y = p1YCoord;//This grid coordinate has a part in the movement of the blocks. 
                     for (int j = 0; j < 15; j++)
                         {
                         for (int i = 0; i < 10; i++)
@@ -173,13 +173,13 @@ namespace XNABlocker
                             x += 45;
                             }
                         y += 45;
-                        x = 65;
+                        x = p1XCoord;
                         }
                     }
                 else
                     {
                     powerUpClass = new PowerUpClass(780, 30, spriteBatch, madIcon, stonerIcon, alpha, explodeIcon, super, heavy, explode);
-                    int x = 760, y = 30;//This grid coordinate has a part in the movement of the blocks. 
+                    int x = p2XCoord, y = p2YCoord;//This grid coordinate has a part in the movement of the blocks. 
                     for (int j = 0; j < 15; j++)
                         {
                         for (int i = 0; i < 10; i++)
@@ -191,7 +191,7 @@ namespace XNABlocker
                             x += 45;
                             }
                         y += 45;
-                        x = 760;
+                        x = p2XCoord;
                         }
                     }
                 }

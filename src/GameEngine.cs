@@ -438,7 +438,7 @@ namespace XNABlocker
 
                 // The shared middle image is drawn last and full screen, so it covers both halves
                 // wherever it is opaque.
-                spriteBatch.Draw(multiMiddle, new Rectangle(0, 0, 1280, 720), Color.White);
+                spriteBatch.Draw(multiMiddle, displayRectangle, Color.White);
             }
 
             spriteBatch.End();
